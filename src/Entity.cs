@@ -582,7 +582,7 @@ namespace DorroRix
 
             // Default draw is just shows a rectangle.
 
-            spriteBatch.Draw(Game1.TextureEmpty, new Rectangle((int)this.MinX, (int)this.MinY, this.width, this.height), new Color(this.debugColor.R, this.debugColor.G, this.debugColor.B, 128));
+            spriteBatch.Draw(Game1.TextureEmpty, new Rectangle((int)this.MinX, (int)this.MinY, this.width, this.height), new Color((int)this.debugColor.R, (int)this.debugColor.G, (int)this.debugColor.B, 128));
         }
         #endregion
     }

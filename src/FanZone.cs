@@ -158,7 +158,8 @@ namespace DorroRix
                                                                 velocity,
                                                                 0, new Rectangle(94, 52, 2, 2),
                                                                 Vector2.One, Color.White, alpha, fadeFactor,
-                                                                0, 0, Game1.RandomNumber.Next(4, 8));
+                                                                0, 0, Game1.RandomNumber.Next(4, 8),
+                                                                1f, 0, 0, false);
             }
 
             base.Update(elapsedTimeMilliseconds);

@@ -1,7 +1,6 @@
 using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.Audio;
 using Microsoft.Xna.Framework.Content;
-using Microsoft.Xna.Framework.GamerServices;
 using Microsoft.Xna.Framework.Graphics;
 using Microsoft.Xna.Framework.Input;
 using Microsoft.Xna.Framework.Media;
@@ -419,8 +418,8 @@ namespace DorroRix
 			{
 				// Alpha goes from 0 at 3000 ms to 255 at 5550 ms; the game-over image starts
 				// fading in at 1000 ms and is fully visible at 3550 ms.
-				spriteBatch.Draw(Game1.TextureEmpty, new Rectangle(0, 0, 1280, 720), new Color(0, 0, 0, (byte)MathHelper.Clamp((gameOverTimer - 3000) * 0.1f, 0f, 255f)));
-				spriteBatch.Draw(gameOver, Vector2.Zero, new Color(255, 255, 255, (byte)MathHelper.Clamp((gameOverTimer - 1000) * 0.1f, 0f, 255f)));
+				spriteBatch.Draw(Game1.TextureEmpty, new Rectangle(0, 0, 1280, 720), new Color(0, 0, 0, (int)(byte)MathHelper.Clamp((gameOverTimer - 3000) * 0.1f, 0f, 255f)));
+				spriteBatch.Draw(gameOver, Vector2.Zero, new Color(255, 255, 255, (int)(byte)MathHelper.Clamp((gameOverTimer - 1000) * 0.1f, 0f, 255f)));
 			}
 			else if(Game1.CurrentLevel.IsLevelClear)
 			{

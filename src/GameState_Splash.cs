@@ -1,7 +1,6 @@
 using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.Audio;
 using Microsoft.Xna.Framework.Content;
-using Microsoft.Xna.Framework.GamerServices;
 using Microsoft.Xna.Framework.Graphics;
 using Microsoft.Xna.Framework.Input;
 using Microsoft.Xna.Framework.Media;
@@ -68,7 +67,7 @@ namespace DorroRix
 
 			// Alpha is splashTimer / 2 - 250: zero until 500 ms, fully opaque at 1010 ms, before
 			// the 2500 ms switch.
-			spriteBatch.Draw(RENDALIXLogo, Vector2.Zero, new Color(255, 255, 255, (byte)MathHelper.Clamp((splashTimer/2)-250, 0, 255)));
+			spriteBatch.Draw(RENDALIXLogo, Vector2.Zero, new Color(255, 255, 255, (int)(byte)MathHelper.Clamp((splashTimer/2)-250, 0, 255)));
 			
 			spriteBatch.End();
 			
