@@ -659,9 +659,9 @@ namespace DorroRix
 
             // Cap speed.
             if (this.velocity.X > KICK_SPEED + 2)
-                this.velocity.X = KICK_SPEED + 4;
+                this.velocity.X = KICK_SPEED + 2;
             if (this.velocity.X < -KICK_SPEED - 2)
-                this.velocity.X = -KICK_SPEED - 4;
+                this.velocity.X = -KICK_SPEED - 2;
 
             // groundNoiseTimer counts down only while airborne. It starts at 150, and the landing
             // sound in onCollision plays only after 150 ms of falling.

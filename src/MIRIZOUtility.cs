@@ -223,10 +223,10 @@ namespace DorroRix
 			//we need to make sure no tiles are drawn that aren't on the screen. You don't want to draw more than necessary
 			int minTileCol = (int)(Game1.Camera.ViewArea.Left / tileSize);
 			// The camera area in pixels becomes tile indices. Max values serve as exclusive loop
-			// bounds.
-			int maxTileCol = (int)(Game1.Camera.ViewArea.Right / tileSize);
+			// bounds, rounded up so a partly visible last column or row is drawn.
+			int maxTileCol = (int)Math.Ceiling(Game1.Camera.ViewArea.Right / (float)tileSize);
 			int minTileRow = (int)(Game1.Camera.ViewArea.Top / tileSize);
-			int maxTileRow = (int)(Game1.Camera.ViewArea.Bottom / tileSize);
+			int maxTileRow = (int)Math.Ceiling(Game1.Camera.ViewArea.Bottom / (float)tileSize);
 
 			#region overflow checks
 			//these next bits are to check for overflow conditions
@@ -274,7 +274,7 @@ namespace DorroRix
 		public static void DrawTiles_Spaced(SpriteBatch spriteBatch, int[,] tileArray, Texture2D tileSet, int tileSize, int spaceAmount, Color tileColor)
 		{
 			//how many wide is the tileset
-			int tileSetWide = tileSet.Width / (tileSize);
+			int tileSetWide = tileSet.Width / (tileSize + spaceAmount);
 			int tileArrayRowLength = tileArray.GetLength(0);
 			int tileArrayColLength = tileArray.GetLength(1);
 
@@ -286,9 +286,9 @@ namespace DorroRix
 
 			//we need to make sure no tiles are drawn that aren't on the screen. You don't want to draw more than necessary
 			int minTileCol = (int)(Game1.Camera.ViewArea.Left / (tileSize));
-			int maxTileCol = (int)(Game1.Camera.ViewArea.Right / (tileSize));
+			int maxTileCol = (int)Math.Ceiling(Game1.Camera.ViewArea.Right / (float)(tileSize));
 			int minTileRow = (int)(Game1.Camera.ViewArea.Top / (tileSize));
-			int maxTileRow = (int)(Game1.Camera.ViewArea.Bottom / (tileSize));
+			int maxTileRow = (int)Math.Ceiling(Game1.Camera.ViewArea.Bottom / (float)(tileSize));
 
 
 			#region overflow checks
@@ -325,7 +325,7 @@ namespace DorroRix
 						// The destination is widened by spaceAmount and shifted back by half of
 						// it, keeping the tile centred on its grid cell. Source tiles step by
 						// tileSize plus spaceAmount in the sheet.
-						spriteBatch.Draw(tileSet, new Rectangle(((x * tileSize) - (spaceAmount / 2)), ((y * tileSize) - (spaceAmount / 2)), tileSize + spaceAmount, spaceAmount + tileSize), new Rectangle((tileRectInSetX * (tileSize + spaceAmount)) + (spaceAmount / 2), (tileRectInSetY * (tileSize + spaceAmount)) + (spaceAmount / 2), tileSize + 2, tileSize + 2), tileColor);
+						spriteBatch.Draw(tileSet, new Rectangle(((x * tileSize) - (spaceAmount / 2)), ((y * tileSize) - (spaceAmount / 2)), tileSize + spaceAmount, spaceAmount + tileSize), new Rectangle((tileRectInSetX * (tileSize + spaceAmount)) + (spaceAmount / 2), (tileRectInSetY * (tileSize + spaceAmount)) + (spaceAmount / 2), tileSize + spaceAmount, tileSize + spaceAmount), tileColor);
 					}
 				}
 			}

@@ -71,7 +71,6 @@ namespace DorroRix
                 {
                     this.center = destination;
                     MIRIZOAudioEngine.GetInstance().PlaySound("door_close");
-                    MIRIZOAudioEngine.GetInstance().PlaySound("door_close");
                 }
             }
         }

@@ -660,11 +660,11 @@ namespace DorroRix
                     {
                         retVec.Y += 0;
                     }
-                    if (feetX == 1)
+                    else if (feetX == 1)
                     {
                         retVec.Y += 4;
                     }
-                    if (feetX == 2)
+                    else if (feetX == 2)
                     {
                         retVec.Y += 8;
                     }

@@ -109,16 +109,45 @@ namespace DorroRix.Tests
 
         private static SpriteBatch spriteBatch;
 
+        private static SpriteBatch batch
+        {
+            get
+            {
+                if (spriteBatch == null)
+                {
+                    spriteBatch = new SpriteBatch(Game1.Instance.GraphicsDevice);
+                }
+                return spriteBatch;
+            }
+        }
+
         /// <summary>
         /// Draws the current screen as Game1.Draw does.
         /// </summary>
         public static void Draw()
         {
-            if (spriteBatch == null)
+            Game1.Instance.CurrentState.Draw(batch);
+        }
+
+        /// <summary>
+        /// Draws into a clear picture of width x height, moved by the transform, and returns its
+        /// pixels row by row.
+        /// </summary>
+        public static Color[] Picture(int width, int height, Matrix transform, Action<SpriteBatch> draw)
+        {
+            GraphicsDevice device = Game1.Instance.GraphicsDevice;
+            using (RenderTarget2D target = new RenderTarget2D(device, width, height))
             {
-                spriteBatch = new SpriteBatch(Game1.Instance.GraphicsDevice);
+                device.SetRenderTarget(target);
+                device.Clear(Color.Transparent);
+                batch.Begin(SpriteSortMode.Deferred, BlendState.AlphaBlend, SamplerState.PointClamp, null, null, null, transform);
+                draw(batch);
+                batch.End();
+                device.SetRenderTarget(null);
+                Color[] pixels = new Color[width * height];
+                target.GetData(pixels);
+                return pixels;
             }
-            Game1.Instance.CurrentState.Draw(spriteBatch);
         }
 
         public static void Level(int number)
